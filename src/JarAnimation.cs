@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class JarAnimation : MonoBehaviour
+{
+    /// <summary>
+    /// Hides the jar effect after it plays.
+    /// </summary>
+    public void Hide()
+    {
+        base.gameObject.SetActive(false);
+    }
+}
