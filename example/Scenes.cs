@@ -165,8 +165,8 @@ public static class Scenes
             mc.BallImgs.Add(Blank("Ball" + i, 0.6f, 0.6f));
         }
         mc.Directs = new List<Vector2>();
-        mc.May = Obj("May", null, 0f, 5.66f).transform;
-        GameObject top = Box("Top", 0f, 5f, 7.4f, 0.2f, "Top");
+        mc.May = Obj("May", null, 0f, 6.66f).transform;
+        GameObject top = Box("Top", 0f, 6f, 7.4f, 0.2f, "Top");
         top.AddComponent<Rigidbody2D>().isKinematic = true;
         top.transform.SetParent(mc.May);
         mc.LinePos = Obj("LinePos", null, 0f, -3f).transform;
@@ -207,8 +207,8 @@ public static class Scenes
         GameObject line = Box("ChecKBall", 0f, 3.5f, 6.8f, 0.02f, "Untagged", true);
         line.AddComponent<ChecKBall>();
         line.layer = LayerMask.NameToLayer("Ignore Raycast");
-        Box("WallLeft", -3.55f, 0f, 0.3f, 20f).layer = LayerMask.NameToLayer("Wall");
-        Box("WallRight", 3.55f, 0f, 0.3f, 20f).layer = LayerMask.NameToLayer("Wall");
+        Box("WallLeft", -3.56f, 0f, 0.3f, 20f).layer = LayerMask.NameToLayer("Wall");
+        Box("WallRight", 3.56f, 0f, 0.3f, 20f).layer = LayerMask.NameToLayer("Wall");
         for (int i = 0; i < 5; i++)
         {
             Jar jar = Box("Jar" + (i + 1), -2.72f + 1.36f * i, -4.7f, 1.36f, 0.4f, "JarLap").AddComponent<Jar>();

@@ -39,6 +39,7 @@ public class HomeControl : MonoBehaviour
         API.ShowBanner();
         BtnPlay.onClick.AddListener(BtnPlayOnClick);
         BtnSound2.onClick.AddListener(BtnSoundOnClick);
+        BtnMusic.onClick.AddListener(BtnMusicOnclick);
         BtnShare.onClick.AddListener(MoreGameOnclick2);
         BtnExit.onClick.AddListener(BtnExitOnClick);
         BtnPlay.transform.DOMove(new Vector3(-8f, 6f, 0f), 1f).From();
@@ -110,13 +111,13 @@ public class HomeControl : MonoBehaviour
     {
         if (!isMusic)
         {
-            BtnSound2.GetComponent<Image>().sprite = MusicOff;
+            BtnMusic.GetComponent<Image>().sprite = MusicOff;
             isMusic = true;
             ManagerSound.Ins.HideBgSound(!isMusic);
         }
         else
         {
-            BtnSound2.GetComponent<Image>().sprite = MusicOn;
+            BtnMusic.GetComponent<Image>().sprite = MusicOn;
             isMusic = false;
             ManagerSound.Ins.HideBgSound(!isMusic);
         }

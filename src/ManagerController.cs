@@ -173,9 +173,8 @@ public class ManagerController : MonoBehaviour
                     
                         startLevel = 1;
                     // The ratio is score over seven times ScoreLevel. For example, ScoreLevel 500
-                    // gives 3500, and a score of 2000 gives about 0.57, which is 1 star. Values
-                    // below 0.35, exactly 0.75, or 0.85 and above fall to the last branch and give
-                    // 3 stars.
+                    // gives 3500, and a score of 2000 gives about 0.57, which is 1 star. Below 0.35
+                    // keeps that 1 star; 3 stars only from 0.85 up.
                     float d = ((float) ScoreGame / (float) (ScoreLevel*7));
                     if (d > 0.35f && d <0.75f)
                     {
@@ -184,7 +183,7 @@ public class ManagerController : MonoBehaviour
                     else if(d > 0.75f && d <0.85f)
                     {
                         startLevel = 2;
-                    }else
+                    }else if (d >= 0.85f)
                     {
                    
                         startLevel = 3;

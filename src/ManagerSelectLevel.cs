@@ -24,6 +24,8 @@ public class ManagerSelectLevel : MonoBehaviour {
 	void Start () {
 		BtnBack.onClick.AddListener (BtnBackOnClick);
 		BtnPre.onClick.AddListener (BtnPreOnClick);
+		BtnSpin.onClick.AddListener (BtnSpinOnClick);
+		BtnExit.onClick.AddListener (BtnExitOnClick);
 
 	}
 

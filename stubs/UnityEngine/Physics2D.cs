@@ -168,7 +168,7 @@ namespace UnityEngine
                 t0 = Math.Max(t0, Math.Min(a, b));
                 t1 = Math.Min(t1, Math.Max(a, b));
             }
-            return t0 <= t1;
+            return t0 < t1;
         }
 
         static bool Meets(Collider2D a, Collider2D b)

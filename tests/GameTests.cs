@@ -1,0 +1,286 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each job played through the scenes that the start builds, then the rules the jobs rest on.
+/// Level 1: row 0 holds a pair of colour 0 with a chain of 1..4 hanging below it, and a lone 5
+/// at column 10.
+/// </summary>
+public class GameTests
+{
+    readonly StringWriter _log = new StringWriter();
+
+    public GameTests()
+    {
+        foreach (GameObject go in Engine.All())
+        {
+            UnityEngine.Object.DestroyImmediate(go);
+        }
+        PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(5);
+        AudioListener.pause = false;
+        Commands.Quit = false;
+        Console.SetOut(_log);
+        Commands.Start();
+    }
+
+    static ManagerController Mc
+    {
+        get { return ManagerController.Instance; }
+    }
+
+    static void Do(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Assert.True(Commands.Do(command), command);
+        }
+    }
+
+    static GameObject Find(string name)
+    {
+        return Engine.All().First(g => g.name == name);
+    }
+
+    static GameObject[] Active(string name)
+    {
+        return Engine.All().Where(g => g.activeInHierarchy && g.name == name).ToArray();
+    }
+
+    static string SpriteOf(GameObject go)
+    {
+        return go.GetComponent<Image>().sprite.name;
+    }
+
+    static string TextOf(string name)
+    {
+        return Find(name).GetComponent<Text>().text;
+    }
+
+    static void Play(int level)
+    {
+        PlayerPrefs.SetInt("LevelGame", level);
+        Engine.LoadScene("GamePlay");
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// Waits out a fast ceiling, loads a colour when one is given, shoots at the point and lets
+    /// the ball land and the next one slide in.
+    /// </summary>
+    static void Shoot(Func<Vector3> target, int colour = -1, float dx = 0f)
+    {
+        for (int i = 0; i < 300 && Mc.SpeedFallingDown.y < -1f; i++)
+        {
+            Engine.Frame();
+        }
+        if (colour >= 0)
+        {
+            Mc._firstBall.SetId(colour, 0, 0);
+        }
+        Vector3 p = target();
+        Engine.Press(p.x + dx, p.y);
+        Engine.Release();
+        Engine.Run(1f);
+    }
+
+    static void ShootAt(int row, int col, int colour = -1, float dx = 0f)
+    {
+        Shoot(() => Mc.Balls[row, col].transform.position, colour, dx);
+    }
+
+    static int Count
+    {
+        get { return Mc.Balls.Cast<BallScript>().Count(b => b != null); }
+    }
+
+    [Fact]
+    public void Home_screen_buttons_and_eyes()
+    {
+        Assert.Contains("API: banner asked for", _log.ToString());
+        Do("click BtnSound2", "click BtnMusic");
+        Assert.True(AudioListener.pause);
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.False(ManagerSound.Ins.GetComponent<AudioSource>().enabled);
+        Do("click BtnPlay");
+        Assert.Equal("SelectLevel", Engine.sceneName);
+        Do("click BtnBack");
+        Assert.Equal("SoundOff", SpriteOf(Find("BtnSound2")));
+        Assert.Equal("MusicOff", SpriteOf(Find("BtnMusic")));
+        Do("click BtnSound2", "click BtnMusic");
+        Assert.False(AudioListener.pause);
+        Assert.True(ManagerSound.Ins.GetComponent<AudioSource>().enabled);
+        Assert.Equal("MusicOn", SpriteOf(Find("BtnMusic")));
+        Do("click BtnShare");
+        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.puzzlegame", _log.ToString());
+        Do("wait 3.1");
+        Assert.True(Find("Eye2").activeSelf && !Find("Eye1").activeSelf);
+        Do("wait 0.5");
+        Assert.True(Find("Eye1").activeSelf && !Find("Eye2").activeSelf);
+        Do("click BtnExit");
+        Assert.True(Commands.Quit);
+    }
+
+    [Fact]
+    public void Level_select_lists_open_levels_and_opens_the_popup_and_wheel()
+    {
+        PlayerPrefs.SetInt("Star1", 2);
+        PlayerPrefs.SetInt("Star2", 0);
+        Do("click BtnPlay");
+        Assert.Contains("Level1 Level2\n", Commands.Screen());
+        Assert.Equal(new[] { "starOn", "starOn", "starOff" }, new[] { 1, 2, 3 }.Select(i => SpriteOf(Find("Level1").transform.GetChild(i).gameObject)));
+        Do("click Level1");
+        Assert.Equal(1, PlayerPrefs.GetInt("LevelGame"));
+        Assert.Equal("1", TextOf("PopupLevel"));
+        Assert.Equal("starOn", SpriteOf(Find("PopupStar2")));
+        Do("click BtnExit");
+        Assert.False(Find("Popup").activeSelf);
+        Do("click BtnSpin", "click BtnWheelExit", "click BtnPre");
+        Assert.True(Find("MagicWheel").activeSelf);
+        Do("click Level2", "click BtnGo");
+        Assert.Equal("GamePlay", Engine.sceneName);
+        Assert.Equal("2", TextOf("TextLevelGame"));
+    }
+
+    [Fact]
+    public void Start_fills_the_grid_from_the_map()
+    {
+        PlayerPrefs.SetInt("Score1", 700);
+        Do("click BtnPlay", "click Level1", "click BtnGo");
+        Assert.Contains("API: banner hidden", _log.ToString());
+        Assert.Equal(new[] { 0, 0, 5, 1, 2, 3, 4 }, Mc.Balls.Cast<BallScript>().Where(b => b != null).Select(b => b.ID));
+        Assert.Equal("10", TextOf("CountFire"));
+        Assert.Equal("700", TextOf("TxtHiScore"));
+        Assert.Equal("1", TextOf("TextLevelGame"));
+        Assert.Contains(Mc._firstBall.ID, new[] { 0, 1, 2, 3, 4, 5 });
+        Assert.Contains(Mc._secondBall.ID, new[] { 0, 1, 2, 3, 4, 5 });
+    }
+
+    [Fact]
+    public void A_shot_bounces_off_the_wall_and_lands_beside_what_it_meets()
+    {
+        Play(1);
+        Engine.Run(1f);
+        Engine.Press(-3.3f, 0f);
+        Assert.Equal(41f, Mc.DirectObj.eulerAngles.z, 0);
+        BallScript shot = Mc._firstBall;
+        BallScript next = Mc._secondBall;
+        Engine.Release();
+        Rigidbody2D body = shot.GetComponent<Rigidbody2D>();
+        Assert.True(body.velocity.x < 0f);
+        Engine.Run(0.3f);
+        Assert.True(body.velocity.x > 0f);
+        Engine.Run(0.7f);
+        Assert.True(body.isKinematic);
+        Assert.Same(shot, Mc.Balls[shot.ROW, shot.COLL]);
+        Assert.Same(next, Mc._firstBall);
+        Assert.Equal(Mc.DirectObj2.position.x, next.transform.position.x, 2);
+        Assert.Equal("9", TextOf("CountFire"));
+    }
+
+    [Fact]
+    public void Popping_a_group_drops_what_hung_from_it_and_rerolls_the_queue()
+    {
+        Play(1);
+        Mc._secondBall.SetId(2, 0, 0);
+        ShootAt(0, 0, 0);
+        Assert.Equal(150, Mc.ScoreGame);
+        Assert.True(ManagerSound.Ins.SoundBallBreak.isPlaying);
+        Assert.Equal(1, Count);
+        Assert.Equal(4, Engine.All().Count(g => g.name == "Down" && g.activeInHierarchy));
+        Assert.Equal(5, Mc._firstBall.ID);
+        Assert.Equal(5, Mc._secondBall.ID);
+    }
+
+    [Fact]
+    public void Falling_balls_score_in_the_jars_and_are_recycled()
+    {
+        Play(1);
+        ShootAt(0, 0, 0);
+        int[] values = { 300, 200, 100, 200, 300 };
+        var seen = new System.Collections.Generic.HashSet<GameObject>();
+        for (int i = 0; i < 150; i++)
+        {
+            Engine.Frame();
+            foreach (GameObject text in Active("TextBonus").Where(seen.Add))
+            {
+                int jar = (int)Math.Round((text.transform.position.x + 2.72f) / 1.36f);
+                Assert.Equal("+" + values[jar], text.GetComponent<Text>().text);
+                Assert.True(Find("Jar" + (jar + 1)).transform.GetChild(0).gameObject.activeSelf);
+            }
+        }
+        Assert.NotEmpty(seen);
+        Assert.Empty(Active("Down"));
+        Assert.InRange(Mc.ScoreGame - 150, 400, 1200);
+        Assert.Equal(50, Mc.ScoreGame % 100);
+    }
+
+    [Fact]
+    public void The_ceiling_falls_fast_then_slowly_stops_at_the_limit_and_the_line_ends_the_round()
+    {
+        Play(2);
+        float y = Mc.May.position.y;
+        Engine.Run(0.2f);
+        Assert.Equal(-2f, Mc.SpeedFallingDown.y);
+        Engine.Run(0.8f);
+        Assert.Equal(-0.1f, Mc.SpeedFallingDown.y);
+        Assert.InRange(Mc.May.position.y, y - 0.9f, y - 0.7f);
+        Engine.Run(30f);
+        Assert.False(Mc.IsMoveDown2);
+        y = Mc.May.position.y;
+        Engine.Run(1f);
+        Assert.Equal(y, Mc.May.position.y);
+        Assert.False(Find("GameOver").activeSelf);
+
+        Play(41);
+        Engine.Run(45f);
+        Assert.True(Find("GameOver").activeSelf);
+    }
+
+    [Fact]
+    public void No_shots_left_shows_game_over_whose_buttons_wait_for_the_panel()
+    {
+        Play(1);
+        Mc.NumberCountFire = 1;
+        Shoot(() => new Vector3(1.5f, 5f));
+        Assert.True(Find("GameOver").activeSelf);
+        Assert.Equal("0", TextOf("GameOverScore"));
+        Assert.Equal("1", TextOf("GameOverLevel"));
+        Assert.True(ManagerSound.Ins.SoundGameOver.isPlaying);
+        Assert.Contains("API: full-screen ad asked for", _log.ToString());
+        ManagerController old = Mc;
+        Do("click BtnGameOver_RePlay");
+        Assert.Same(old, Mc);
+        Do("wait 2.4", "click BtnGameOver_RePlay");
+        Assert.NotSame(old, Mc);
+        Assert.False(Find("GameOver").activeSelf);
+    }
+
+    [Fact]
+    public void Clearing_the_board_sends_out_bonus_balls_saves_stars_and_shows_the_win()
+    {
+        Play(1);
+        ShootAt(0, 0, 0);
+        ShootAt(0, 10);
+        ShootAt(0, 10);
+        Assert.Equal(0, Count);
+        Engine.Run(1f);
+        Assert.Equal(7, Active("Down").Length);
+        Engine.Run(4f);
+        Assert.True(Find("Win").activeSelf);
+        Assert.True(ManagerSound.Ins.SoundWin.isPlaying);
+        Assert.Equal(3, PlayerPrefs.GetInt("Star1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Star2", -1));
+        Assert.All(new[] { "WinStar1", "WinStar2", "WinStar3" }, n => Assert.Equal("WinStarOn", SpriteOf(Find(n))));
+        Assert.Equal(Mc.ScoreGame.ToString(), TextOf("WinScore"));
+        Assert.Equal("1", TextOf("WinLevel"));
+        Do("wait 2.4", "click BtnWin_Next");
+        Assert.Equal("2", TextOf("TextLevelGame"));
+    }
+}
