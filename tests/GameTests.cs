@@ -283,4 +283,242 @@ public class GameTests
         Do("wait 2.4", "click BtnWin_Next");
         Assert.Equal("2", TextOf("TextLevelGame"));
     }
+
+    [Fact]
+    public void Power_ups_spend_a_saved_count_and_clear_a_column_neighbours_a_row_or_take_a_colour()
+    {
+        foreach (string key in new[] { "ValueSet", "ValueLua", "ValueNhieuMau", "ValueBoom", "ValueBua" })
+        {
+            PlayerPrefs.SetInt(key, 1);
+        }
+        Play(2);
+        Do("click BonusBallLua");
+        Assert.Equal(0, PlayerPrefs.GetInt("ValueLua"));
+        ShootAt(2, 4);
+        Assert.All(Enumerable.Range(0, 4), r => Assert.Null(Mc.Balls[r, 4]));
+        Do("click BonusBallBoom");
+        ShootAt(2, 8);
+        Assert.All(new[] { Mc.Balls[2, 7], Mc.Balls[2, 8], Mc.Balls[3, 7] }, Assert.Null);
+        Assert.NotNull(Mc.Balls[2, 9]);
+        Do("click BonusBongNhieuMau");
+        ShootAt(2, 1);
+        Assert.Null(Mc.Balls[2, 0]);
+        Do("click Bua");
+        Vector3 p = Mc.Balls[1, 10].transform.position;
+        Engine.Press(p.x, p.y);
+        Assert.Null(Mc.Balls[1, 10]);
+        Assert.False(Mc.IsBua);
+        Engine.Release();
+
+        Play(1);
+        Do("click BonusSet");
+        Shoot(() => new Vector3(0.5f, 5.5f));
+        Assert.Equal(0, Count);
+        Assert.Equal(0, PlayerPrefs.GetInt("ValueSet"));
+        Assert.Equal(12, Active("ThunderLine").Length);
+        Engine.Run(0.3f);
+        Assert.Empty(Active("ThunderLine"));
+    }
+
+    [Fact]
+    public void Special_balls_vanish_or_break_after_their_landings()
+    {
+        Play(21);
+        ShootAt(0, 5, 0, -0.25f);
+        ShootAt(0, 5, 1, 0.25f);
+        Assert.Null(Mc.Balls[0, 6]);
+        Assert.NotNull(Mc.Balls[0, 5]);
+        ShootAt(0, 5, 4, -0.25f);
+        Assert.Null(Mc.Balls[0, 5]);
+        ShootAt(0, 9, 4);
+        Assert.Null(Mc.Balls[0, 9]);
+        GameObject ghost = Mc.Balls[0, 1].gameObject;
+        ShootAt(0, 1, 4);
+        Assert.False(ghost.activeSelf);
+    }
+
+    [Fact]
+    public void Pause_stops_aiming_and_the_ceiling_until_resumed()
+    {
+        Play(1);
+        Engine.Run(1f);
+        Do("click btnPause");
+        Assert.True(Find("PauseGame").activeSelf);
+        Assert.Contains("API: full-screen ad with close button asked for", _log.ToString());
+        float y = Mc.May.position.y;
+        Engine.Press(2f, 2f);
+        Engine.Release();
+        Assert.Equal(0f, Mc.DirectObj.eulerAngles.z);
+        Assert.Equal(y, Mc.May.position.y);
+        Do("click btnPause_Resume");
+        Assert.True(Find("PauseGame").activeSelf);
+        Do("wait 2.4", "click btnPause_Resume");
+        Assert.False(Find("PauseGame").activeSelf);
+        Shoot(() => new Vector3(2f, 2f));
+        Assert.Equal("9", TextOf("CountFire"));
+        ManagerController old = Mc;
+        Do("click btnPause", "wait 2.4", "click btnPause_Replay");
+        Assert.NotSame(old, Mc);
+        Do("click btnPause", "wait 2.4", "click btnPause_Home");
+        Assert.Equal("Home", Engine.sceneName);
+    }
+
+    [Fact]
+    public void The_hud_follows_score_shots_and_stars()
+    {
+        Play(1);
+        ShootAt(0, 0, 0);
+        Engine.Run(3f);
+        Assert.Equal(Mc.ScoreGame.ToString(), TextOf("TxtScore"));
+        Assert.Equal(Mc.ScoreGame.ToString(), TextOf("TxtHiScore"));
+        Assert.Equal("9", TextOf("CountFire"));
+        // The star base is 10 a shot and 10 a ball, seven times over: (100 + 70) * 7.
+        float ratio = Mc.ScoreGame / 1190f;
+        Assert.Equal(Math.Min(1f, ratio), Find("StarBar").transform.localScale.x, 3);
+        int lit = ratio < 0.35f ? 0 : ratio < 0.75f ? 1 : ratio < 0.85f ? 2 : 3;
+        Assert.Equal(lit, new[] { "BarStar1", "BarStar2", "BarStar3" }.Count(n => SpriteOf(Find(n)) == "starOn"));
+    }
+
+    [Fact]
+    public void A_beaten_high_score_is_saved_for_the_level()
+    {
+        Play(1);
+        ShootAt(0, 0, 0);
+        Engine.Run(3f);
+        Assert.Equal(Mc.ScoreGame, PlayerPrefs.GetInt("Score1"));
+    }
+
+    [Fact]
+    public void Swap_exchanges_the_queued_colours()
+    {
+        Play(1);
+        Mc._firstBall.SetId(1, 0, 0);
+        Mc._secondBall.SetId(4, 0, 0);
+        Do("click BtnSwap");
+        Assert.Equal(4, Mc._firstBall.ID);
+        Assert.Equal(1, Mc._secondBall.ID);
+    }
+
+    [Fact]
+    public void Effects_appear_where_spawned_and_go_back()
+    {
+        Play(1);
+        Engine.Run(1f);
+        Mc._firstBall.SetId(0, 0, 0);
+        Vector2 p = Mc.Balls[0, 0].transform.position;
+        Engine.Press(p.x, p.y);
+        Engine.Release();
+        for (int i = 0; i < 50 && Active("Normal").Length == 0; i++)
+        {
+            Engine.Frame();
+        }
+        Assert.Equal(3, Active("Normal").Length);
+        Assert.Contains(Active("Normal"), n => ((Vector2)n.transform.position - p).magnitude < 0.2f);
+        Engine.Run(0.6f);
+        Assert.Empty(Active("Normal"));
+        for (int i = 0; i < 200 && Active("TextBonus").Length == 0; i++)
+        {
+            Engine.Frame();
+        }
+        GameObject text = Active("TextBonus")[0];
+        Engine.Run(1.1f);
+        Assert.False(text.activeSelf);
+        Engine.Run(3f);
+        Assert.Empty(Active("EffectJar"));
+    }
+
+    [Fact]
+    public void Three_of_a_colour_pop_and_two_do_not_across_odd_and_even_rows()
+    {
+        Play(1);
+        ShootAt(0, 10, 5);
+        Assert.Equal(5, Mc.Balls[1, 9].ID);
+        Assert.Equal(0, Mc.ScoreGame);
+        ShootAt(1, 9, 5);
+        Assert.Null(Mc.Balls[0, 10]);
+        Assert.Equal(150, Mc.ScoreGame);
+    }
+
+    [Fact]
+    public void The_landing_cell_follows_the_contact_angle_at_both_edges()
+    {
+        Play(1);
+        ShootAt(0, 0, 3);
+        Assert.Equal(3, Mc.Balls[1, 0].ID);
+        // Off the right wall just below the ball, so it meets column 10 from below right.
+        Shoot(() => new Vector3(3.3f, (Mc.Balls[0, 10].transform.position.y + 3.2f) * 3.3f / 3.11f - 3.8f), 2);
+        Assert.Equal(2, Mc.Balls[1, 10].ID);
+    }
+
+    [Fact]
+    public void Win_stars_follow_the_score_ratio_are_never_lowered_and_open_the_next_level()
+    {
+        PlayerPrefs.SetInt("Star1", 3);
+        Play(1);
+        ShootAt(0, 0, 0);
+        Engine.Run(3f);
+        Mc.ScoreGame = 100;
+        Mc.NumberCountFire = 2;
+        ShootAt(0, 10);
+        ShootAt(0, 10);
+        Engine.Run(1f);
+        Assert.Equal("WinStarOn", SpriteOf(Find("WinStar1")));
+        Assert.Equal("WinStar2", SpriteOf(Find("WinStar2")));
+        Assert.Equal(3, PlayerPrefs.GetInt("Star1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Star2", -1));
+        PlayerPrefs.SetInt("LevelGame", 44);
+        Do("wait 2.4", "click BtnWin_Next");
+        Assert.Equal("Home", Engine.sceneName);
+    }
+
+    [Fact]
+    public void A_high_score_that_is_not_beaten_stays()
+    {
+        PlayerPrefs.SetInt("Score1", 100000);
+        Play(1);
+        ShootAt(0, 0, 0);
+        Engine.Run(3f);
+        Assert.Equal(100000, PlayerPrefs.GetInt("Score1"));
+        Assert.Equal("100000", TextOf("TxtHiScore"));
+    }
+
+    [Fact]
+    public void Empty_power_ups_do_nothing_and_the_hammer_spares_the_queue()
+    {
+        PlayerPrefs.SetInt("ValueBua", 1);
+        Play(2);
+        int id = Mc._firstBall.ID;
+        Do("click BonusSet", "click BonusBallLua", "click BonusBongNhieuMau", "click BonusBallBoom");
+        Assert.Equal(id, Mc._firstBall.ID);
+        Assert.False(Mc.IsBonus);
+        Do("click Bua");
+        foreach (BallScript queued in new[] { Mc._firstBall, Mc._secondBall })
+        {
+            // As a queued ball taken back from the pool, it can be tapped.
+            queued.GetComponent<CircleCollider2D>().enabled = true;
+            Engine.Press(queued.transform.position.x, queued.transform.position.y);
+            Engine.Release();
+            Assert.True(queued.gameObject.activeSelf);
+        }
+        Assert.True(Mc.IsBua);
+    }
+
+    [Fact]
+    public void No_second_shot_until_the_next_ball_has_slid_in()
+    {
+        Play(1);
+        Engine.Run(1f);
+        Vector3 p = Mc.Balls[1, 4].transform.position;
+        Engine.Press(p.x, p.y);
+        Engine.Release();
+        Engine.Run(0.42f);
+        Assert.False(Mc.IsMoving);
+        Engine.Press(2f, 2f);
+        Engine.Release();
+        Assert.Equal(9, Mc.NumberCountFire);
+        Engine.Run(0.1f);
+        Engine.Press(2f, 2f);
+        Engine.Release();
+        Assert.Equal(8, Mc.NumberCountFire);
+    }
 }
