@@ -23,7 +23,7 @@ public class GameTests
             UnityEngine.Object.DestroyImmediate(go);
         }
         PlayerPrefs.DeleteAll();
-        UnityEngine.Random.InitState(5);
+        UnityEngine.Random.InitState(8);
         AudioListener.pause = false;
         Commands.Quit = false;
         Console.SetOut(_log);
@@ -141,7 +141,9 @@ public class GameTests
         Assert.Equal("starOn", SpriteOf(Find("PopupStar2")));
         Do("click BtnExit");
         Assert.False(Find("Popup").activeSelf);
-        Do("click BtnSpin", "click BtnWheelExit", "click BtnPre");
+        Do("click BtnSpin", "click BtnWheelExit");
+        Assert.False(Find("MagicWheel").activeSelf);
+        Do("click BtnPre");
         Assert.True(Find("MagicWheel").activeSelf);
         Do("click Level2", "click BtnGo");
         Assert.Equal("GamePlay", Engine.sceneName);
