@@ -251,28 +251,28 @@ public static class Scenes
         bonus.TxtValueBua = Txt("TxtValueBua", canvas);
 
         // The top bar and its panels; the panels that fade have an Image on every child.
-        ManagerTopBar bar2 = canvas.gameObject.AddComponent<ManagerTopBar>();
-        bar2.TextLevelGame = Txt("TextLevelGame", canvas);
-        bar2.btnPause = Btn("btnPause", canvas);
-        bar2.imgBalck = Panel("imgBalck", canvas);
-        bar2.PauseGame = Panel("PauseGame", canvas);
-        bar2.btnPause_Home = Btn("btnPause_Home", bar2.PauseGame.transform);
-        bar2.btnPause_Replay = Btn("btnPause_Replay", bar2.PauseGame.transform);
-        bar2.btnPause_Resume = Btn("btnPause_Resume", bar2.PauseGame.transform);
-        bar2.GameOver = Panel("GameOver", canvas);
-        bar2.BtnGameOver_Home = Btn("BtnGameOver_Home", bar2.GameOver.transform);
-        bar2.BtnGameOver_RePlay = Btn("BtnGameOver_RePlay", bar2.GameOver.transform);
-        Transform board = Img("GameOverBoard", bar2.GameOver.transform).transform;
-        bar2.txtScore = Txt("GameOverScore", board);
-        bar2.txtLevel = Txt("GameOverLevel", board);
-        bar2.Win = Panel("Win", canvas);
-        Transform win = bar2.Win.transform;
-        bar2.BtnWin_Home = Btn("BtnWin_Home", win);
-        bar2.BtnWin_Replay = Btn("BtnWin_Replay", win);
-        bar2.BtnWin_Next = Btn("BtnWin_Next", win);
-        bar2.WinScore = Txt("WinScore", win);
-        bar2.WinLevel = Txt("WinLevel", win);
-        bar2._star = Blank("WinStarOn");
-        bar2.lsStar = new List<Image> { Img("WinStar1", win), Img("WinStar2", win), Img("WinStar3", win) };
+        ManagerTopBar topBar = canvas.gameObject.AddComponent<ManagerTopBar>();
+        topBar.TextLevelGame = Txt("TextLevelGame", canvas);
+        topBar.btnPause = Btn("btnPause", canvas);
+        topBar.imgBalck = Panel("imgBalck", canvas);
+        topBar.PauseGame = Panel("PauseGame", canvas);
+        topBar.btnPause_Home = Btn("btnPause_Home", topBar.PauseGame.transform);
+        topBar.btnPause_Replay = Btn("btnPause_Replay", topBar.PauseGame.transform);
+        topBar.btnPause_Resume = Btn("btnPause_Resume", topBar.PauseGame.transform);
+        topBar.GameOver = Panel("GameOver", canvas);
+        topBar.BtnGameOver_Home = Btn("BtnGameOver_Home", topBar.GameOver.transform);
+        topBar.BtnGameOver_RePlay = Btn("BtnGameOver_RePlay", topBar.GameOver.transform);
+        Transform board = Img("GameOverBoard", topBar.GameOver.transform).transform;
+        topBar.txtScore = Txt("GameOverScore", board);
+        topBar.txtLevel = Txt("GameOverLevel", board);
+        topBar.Win = Panel("Win", canvas);
+        Transform win = topBar.Win.transform;
+        topBar.BtnWin_Home = Btn("BtnWin_Home", win);
+        topBar.BtnWin_Replay = Btn("BtnWin_Replay", win);
+        topBar.BtnWin_Next = Btn("BtnWin_Next", win);
+        topBar.WinScore = Txt("WinScore", win);
+        topBar.WinLevel = Txt("WinLevel", win);
+        topBar._star = Blank("WinStarOn");
+        topBar.lsStar = new List<Image> { Img("WinStar1", win), Img("WinStar2", win), Img("WinStar3", win) };
     }
 }
