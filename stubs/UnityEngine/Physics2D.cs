@@ -105,7 +105,7 @@ namespace UnityEngine
 
         static List<Collider2D> Colliders()
         {
-            return Engine.All().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            return Engine.Active<Collider2D>().Where(c => c.enabled).ToList();
         }
 
         /// <summary>
