@@ -326,16 +326,16 @@ public class GameTests
     public void Special_balls_vanish_or_break_after_their_landings()
     {
         Play(21);
-        ShootAt(0, 5, 0, -0.25f);
-        ShootAt(0, 5, 1, 0.25f);
-        Assert.Null(Mc.Balls[0, 6]);
-        Assert.NotNull(Mc.Balls[0, 5]);
-        ShootAt(0, 5, 4, -0.25f);
-        Assert.Null(Mc.Balls[0, 5]);
-        ShootAt(0, 9, 4);
-        Assert.Null(Mc.Balls[0, 9]);
-        GameObject ghost = Mc.Balls[0, 1].gameObject;
-        ShootAt(0, 1, 4);
+        ShootAt(1, 5, 0, -0.25f);
+        ShootAt(1, 5, 1, 0.25f);
+        Assert.Null(Mc.Balls[1, 6]);
+        Assert.NotNull(Mc.Balls[1, 5]);
+        ShootAt(1, 5, 4, -0.25f);
+        Assert.Null(Mc.Balls[1, 5]);
+        ShootAt(1, 9, 4);
+        Assert.Null(Mc.Balls[1, 9]);
+        GameObject ghost = Mc.Balls[1, 1].gameObject;
+        ShootAt(1, 1, 4);
         Assert.False(ghost.activeSelf);
     }
 
