@@ -1,8 +1,9 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The start: does the engine's part. Loads Home, prints the screen, then reads one command a
-/// line from standard input and prints the screen after each.
+/// line from standard input and prints the screen after each; at the end it saves PlayerPrefs.
 /// </summary>
 public static class Program
 {
@@ -23,5 +24,6 @@ public static class Program
                 Console.Write(Commands.Screen());
             }
         }
+        PlayerPrefs.Save();
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -91,25 +92,52 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in memory for the run.
+    /// Read from PlayerPrefs.txt in the working directory (KEY=VALUE a line) when first used;
+    /// Save writes them all back.
     /// </summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
+        const string FileName = "PlayerPrefs.txt";
+        static Dictionary<string, int> _ints;
+
+        static Dictionary<string, int> Ints
+        {
+            get
+            {
+                if (_ints == null)
+                {
+                    _ints = new Dictionary<string, int>();
+                    foreach (string line in File.Exists(FileName) ? File.ReadAllLines(FileName) : new string[0])
+                    {
+                        string[] pair = line.Split('=');
+                        if (pair.Length == 2 && int.TryParse(pair[1], out int value))
+                        {
+                            _ints[pair[0].Trim()] = value;
+                        }
+                    }
+                }
+                return _ints;
+            }
+        }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            return _ints.TryGetValue(key, out int value) ? value : defaultValue;
+            return Ints.TryGetValue(key, out int value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            _ints[key] = value;
+            Ints[key] = value;
         }
 
         public static void DeleteAll()
         {
-            _ints.Clear();
+            _ints = new Dictionary<string, int>();
+        }
+
+        public static void Save()
+        {
+            File.WriteAllLines(FileName, Ints.Select(p => p.Key + "=" + p.Value));
         }
     }
 
