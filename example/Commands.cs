@@ -70,8 +70,9 @@ public static class Commands
     }
 
     /// <summary>
-    /// The scene, its visible buttons, texts and open panels, and in GamePlay the grid of ball
-    /// IDs (0-9, A-C; odd rows set half a cell right) with the two queued balls.
+    /// The scene, its visible buttons, texts, open panels and images with their sprites, sound and
+    /// music, and in GamePlay the ceiling's height, the visible effects and the grid of ball IDs
+    /// (0-9, A-C; odd rows set half a cell right) with the two queued balls.
     /// </summary>
     public static string Screen()
     {
@@ -80,9 +81,12 @@ public static class Commands
         s.Append("buttons: " + string.Join(" ", visible.Where(g => g.GetComponent<Button>() != null).Select(g => g.name)) + "\n");
         s.Append("texts: " + string.Join("  ", visible.Where(g => g.GetComponent<Text>() != null).Select(g => g.name + "=" + g.GetComponent<Text>().text)) + "\n");
         s.Append("panels: " + string.Join(" ", visible.Where(g => Scenes.Panels.Contains(g.name)).Select(g => g.name)) + "\n");
+        s.Append("images: " + string.Join(" ", visible.Where(g => g.GetComponent<Image>() != null).Select(g => g.name + "=" + g.GetComponent<Image>().sprite.name)) + "\n");
+        s.Append("sound: " + (AudioListener.pause ? "off" : "on") + " music: " + (ManagerSound.Ins.GetComponent<AudioSource>().enabled ? "on" : "off") + "\n");
         ManagerController mc = ManagerController.Instance;
         if (Engine.sceneName == "GamePlay" && mc != null && mc._firstBall != null)
         {
+            s.Append("ceiling: " + mc.May.position.y.ToString("0.00", CultureInfo.InvariantCulture) + "  effects: " + string.Join(" ", visible.Where(g => Scenes.Effects.Contains(g.name)).Select(g => g.name)) + "\n");
             const string ids = "0123456789ABC";
             int last = Enumerable.Range(0, ManagerController.NumRow).LastOrDefault(i => Enumerable.Range(0, ManagerController.NumColl).Any(j => mc.Balls[i, j] != null));
             for (int i = 0; i <= last; i++)

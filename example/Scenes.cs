@@ -13,6 +13,11 @@ public static class Scenes
     /// </summary>
     public static readonly string[] Panels = { "Popup", "MagicWheel", "PauseGame", "GameOver", "Win" };
 
+    /// <summary>
+    /// The effects that the screen lists while they are visible.
+    /// </summary>
+    public static readonly string[] Effects = { "Normal", "BrustFile", "ThunderLine", "EffecBall", "EffectJar" };
+
     public static void Register()
     {
         // The project's settings: ball layers, and falling balls (Ball2) pass through all but the

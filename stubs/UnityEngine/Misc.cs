@@ -234,7 +234,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plays nothing; it remembers that it played.
+    /// Plays nothing; it remembers that it played, and writes so when it could be heard.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -243,6 +243,10 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
+            if (!AudioListener.pause && enabled)
+            {
+                Console.WriteLine("plays " + name);
+            }
         }
     }
 
