@@ -33,7 +33,7 @@ public class BallScript : MonoBehaviour
     }
 
     /// <summary>
-    /// A trigger ball with ID 6 removes any ball it touches, then rechecks the grid.
+    /// A ball that touches a trigger ball with ID 6 removes it, then rechecks the grid.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D other)
     {
@@ -288,12 +288,12 @@ public class BallScript : MonoBehaviour
         if (ManagerController.Instance.Balls[ROW, COLL] != null)
         {
             print("Doi lại bóng");
-            if (COLL - 1 > 0 && ManagerController.Instance.Balls[ROW, COLL - 1] == null)
+            if (COLL - 1 >= 0 && ManagerController.Instance.Balls[ROW, COLL - 1] == null)
             {
-                transform.DOMove(ManagerController.Instance.Directs[2] + (Vector2)ManagerController.Instance.Balls[ROW, COLL].transform.position, 0.01f);
+                transform.DOMove(ManagerController.Instance.Directs[3] + (Vector2)ManagerController.Instance.Balls[ROW, COLL].transform.position, 0.01f);
                 COLL--;
             }
-            else if (COLL + 1 < 10 && ManagerController.Instance.Balls[ROW, COLL + 1] == null)
+            else if (COLL + 1 <= 10 && ManagerController.Instance.Balls[ROW, COLL + 1] == null)
             {
                 transform.DOMove(ManagerController.Instance.Directs[0] + (Vector2)ManagerController.Instance.Balls[ROW, COLL].transform.position, 0.01f);
                 COLL++;
@@ -303,13 +303,13 @@ public class BallScript : MonoBehaviour
                 transform.DOMove(ManagerController.Instance.Directs[4] + (Vector2)ManagerController.Instance.Balls[ROW, COLL].transform.position, 0.01f);
                 ROW++;
             }
-            else if (COLL - 1 > 0 && ManagerController.Instance.Balls[ROW + 1, COLL - 1] == null)
+            else if (COLL - 1 >= 0 && ManagerController.Instance.Balls[ROW + 1, COLL - 1] == null)
             {
                 transform.DOMove(ManagerController.Instance.Directs[4] + (Vector2)ManagerController.Instance.Balls[ROW, COLL].transform.position, 0.01f);
                 ROW++;
                 COLL--;
             }
-            else if (COLL + 1 > 0 && ManagerController.Instance.Balls[ROW + 1, COLL + 1] == null)
+            else if (COLL + 1 <= 10 && ManagerController.Instance.Balls[ROW + 1, COLL + 1] == null)
             {
                 transform.DOMove(ManagerController.Instance.Directs[5] + (Vector2)ManagerController.Instance.Balls[ROW, COLL].transform.position, 0.01f);
                 ROW++;
@@ -354,6 +354,7 @@ public class BallScript : MonoBehaviour
     private void SetMatrixPos()
     {
         ROW = 0;
+        IsOddRow = ManagerController.Instance.IsOddRow;
         if (!ManagerController.Instance.IsOddRow)
         {
             COLL = (int)((transform.position.x + (float)ManagerController.NumColl * ManagerController.Instance.BallWidth / 2f) / ManagerController.Instance.BallWidth);
@@ -365,11 +366,11 @@ public class BallScript : MonoBehaviour
         // If the computed cell is taken, shift left or right; otherwise the occupant is recycled.
         if (ManagerController.Instance.Balls[ROW, COLL] != null)
         {
-            if (ManagerController.Instance.Balls[ROW, COLL - 1] == null)
+            if (COLL > 0 && ManagerController.Instance.Balls[ROW, COLL - 1] == null)
             {
                 COLL--;
             }
-            else if (ManagerController.Instance.Balls[ROW, COLL + 1] == null)
+            else if (COLL + 1 < ManagerController.NumColl && ManagerController.Instance.Balls[ROW, COLL + 1] == null)
             {
                 COLL++;
             }

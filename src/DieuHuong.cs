@@ -33,13 +33,13 @@ public class DieuHuong : MonoBehaviour
             Star2.sprite = starOff;
             Star3.sprite = starOff;
         }
-        else if (_star > 0.35f && _star < 0.75f)
+        else if (_star >= 0.35f && _star < 0.75f)
         {
             Star1.sprite = starOn;
             Star2.sprite = starOff;
             Star3.sprite = starOff;
         }
-        else if (_star > 0.75f && _star < 0.85f)
+        else if (_star >= 0.75f && _star < 0.85f)
         {
             Star1.sprite = starOn;
             Star2.sprite = starOn;

@@ -180,7 +180,7 @@ public class ManagerController : MonoBehaviour
                     {
                         startLevel = 1;
                     }
-                    else if(d > 0.75f && d <0.85f)
+                    else if(d >= 0.75f && d <0.85f)
                     {
                         startLevel = 2;
                     }else if (d >= 0.85f)
@@ -363,9 +363,9 @@ public class ManagerController : MonoBehaviour
                     }
                 }
                 bool isgameover = true;
-                // A loss is only raised while row 0 (columns 0 to 9) still holds a ball and no
-                // shots remain. A cleared top row is left to the win path in CheckBallNoDown.
-                for (int numcoll = 0; numcoll < 10; numcoll++)
+                // A loss is only raised while row 0 still holds a ball and no shots remain. A
+                // cleared top row is left to the win path in CheckBallNoDown.
+                for (int numcoll = 0; numcoll < NumColl; numcoll++)
                 {
                     if (Balls[0, numcoll] != null)
                     {
@@ -555,7 +555,7 @@ public class ManagerController : MonoBehaviour
             }
         }
         bool isgameover = true;
-        for (int numcoll = 0; numcoll < 10; numcoll++)
+        for (int numcoll = 0; numcoll < NumColl; numcoll++)
         {
             if (Balls[0, numcoll] != null)
             {

@@ -450,6 +450,22 @@ public class GameTests
         // Off the right wall just below the ball, so it meets column 10 from below right.
         Shoot(() => new Vector3(3.3f, (Mc.Balls[0, 10].transform.position.y + 3.2f) * 3.3f / 3.11f - 3.8f), 2);
         Assert.Equal(2, Mc.Balls[1, 10].ID);
+
+        // Balls that hung in odd rows come back from the pool and land on the top edge, then one
+        // lands below them: each keeps its row's parity and sits at its cell.
+        Play(1);
+        ShootAt(0, 0, 0);
+        Engine.Run(3f);
+        foreach (float x in new[] { -1.5f, -0.9f, -0.3f, 0.3f, 0.9f })
+        {
+            Shoot(() => new Vector3(x, 6f));
+        }
+        Shoot(() => new Vector3(1.5f, 6f), 2);
+        Assert.All(Mc.Balls.Cast<BallScript>().Where(b => b != null), b =>
+        {
+            Assert.Equal(b.ROW % 2 == 1, b.IsOddRow);
+            Assert.Equal(Mc.InitPos.x + (b.COLL + (b.IsOddRow ? 0.5f : 0f)) * Mc.BallWidth, b.transform.position.x, 2);
+        });
     }
 
     [Fact]
