@@ -71,7 +71,7 @@ public class ManagerBallBonus : MonoBehaviour {
 						// Saved right away so a spent power-up stays spent if the app closes
 						// mid-round.
 						PlayerPrefs.SetInt ("ValueSet", ValueSet);
-						ManagerController.Instance.BonusBall (12);
+						ManagerController.Instance.BonusBall (IDBonusSet);
 				}
 		}
     }
@@ -81,7 +81,7 @@ public class ManagerBallBonus : MonoBehaviour {
 						if (ValueLua > 0) {
 								ValueLua--;
 								PlayerPrefs.SetInt ("ValueLua", ValueLua);
-								ManagerController.Instance.BonusBall (13);
+								ManagerController.Instance.BonusBall (IDBonusLua);
 						}
 				}
 	}
@@ -90,7 +90,7 @@ public class ManagerBallBonus : MonoBehaviour {
 						if (ValueNhieuMau > 0) {
 								ValueNhieuMau--;
 								PlayerPrefs.SetInt ("ValueNhieuMau", ValueNhieuMau);
-				ManagerController.Instance.BonusBall (11);
+				ManagerController.Instance.BonusBall (IDBonusNhieuMau);
 						}
 				}
 	}
@@ -99,7 +99,7 @@ public class ManagerBallBonus : MonoBehaviour {
 						if (ValueBoom > 0) {
 								ValueBoom--;
 								PlayerPrefs.SetInt ("ValueBoom", ValueBoom);
-								ManagerController.Instance.BonusBall (10);
+								ManagerController.Instance.BonusBall (IDBonusBoom);
 						}
 				}
 	}

@@ -80,7 +80,7 @@ public class ManagerTopBar : MonoBehaviour
 			int n = PlayerPrefs.GetInt ("LevelGame", 1);
 			// Saved level 43 becomes 44 and replays; at 44 or above the level is not advanced and
 			// Home loads.
-			if (n < 44) {
+			if (n < LevelControl.NumLevel) {
 				PlayerPrefs.SetInt ("LevelGame", n + 1);
 				SceneManager.LoadScene ("GamePlay");
 			} else {
