@@ -332,12 +332,11 @@ public class BallScript : MonoBehaviour
     /// </summary>
     public void DeleteBall2()
     {
-        if ((bool)ManagerController.Instance)
+        if (ManagerController.Instance)
         {
             ManagerController.Instance.ScoreGame += 50;
-            GameObject gameObject = Normal.Spawn();
-            gameObject.transform.position = base.transform.position;
-            this.gameObject.Recycle();
+            Normal.Spawn().transform.position = transform.position;
+            gameObject.Recycle();
         }
     }
 
@@ -357,11 +356,11 @@ public class BallScript : MonoBehaviour
         IsOddRow = ManagerController.Instance.IsOddRow;
         if (!ManagerController.Instance.IsOddRow)
         {
-            COLL = (int)((transform.position.x + (float)ManagerController.NumColl * ManagerController.Instance.BallWidth / 2f) / ManagerController.Instance.BallWidth);
+            COLL = (int)((transform.position.x + ManagerController.NumColl * ManagerController.Instance.BallWidth / 2f) / ManagerController.Instance.BallWidth);
         }
         else
         {
-            COLL = (int)((transform.position.x + (float)ManagerController.NumColl * ManagerController.Instance.BallWidth / 2f - ManagerController.Instance.BallWidth / 2f) / ManagerController.Instance.BallWidth);
+            COLL = (int)((transform.position.x + ManagerController.NumColl * ManagerController.Instance.BallWidth / 2f - ManagerController.Instance.BallWidth / 2f) / ManagerController.Instance.BallWidth);
         }
         // If the computed cell is taken, shift left or right; otherwise the occupant is recycled.
         if (ManagerController.Instance.Balls[ROW, COLL] != null)
@@ -380,17 +379,17 @@ public class BallScript : MonoBehaviour
             }
         }
         // Snap x back to the cell centre, with odd rows offset by half a ball.
-        Vector2 zero = Vector2.zero;
+        Vector2 pos = Vector2.zero;
         if (!ManagerController.Instance.IsOddRow)
         {
-            zero.x = (float)COLL * ManagerController.Instance.BallWidth;
+            pos.x = COLL * ManagerController.Instance.BallWidth;
         }
         else
         {
-            zero.x = (float)COLL * ManagerController.Instance.BallWidth + ManagerController.Instance.BallWidth / 2f;
+            pos.x = COLL * ManagerController.Instance.BallWidth + ManagerController.Instance.BallWidth / 2f;
         }
-        zero += ManagerController.Instance.InitPos;
-        transform.position = zero;
+        pos += ManagerController.Instance.InitPos;
+        transform.position = pos;
     }
 
     /// <summary>

@@ -20,8 +20,8 @@ public class ChecKBall : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        RaycastHit2D[] array = Physics2D.RaycastAll(new Vector2(-3.4f, 3.5f), Vector2.right, 6.8f);
-        if (array.Length > 0)
+        RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(-3.4f, 3.5f), Vector2.right, 6.8f);
+        if (hits.Length > 0)
         {
             ManagerController.Instance.SetSpeedFallingDownDefault();
         }

@@ -25,8 +25,7 @@ public class DieuHuong : MonoBehaviour
         {
             _star = 1f;
         }
-        Vector3 localScale = new Vector3(_star, 1f, 1f);
-        transform.localScale = localScale;
+        transform.localScale = new Vector3(_star, 1f, 1f);
         if (_star < 0.35f)
         {
             Star1.sprite = starOff;

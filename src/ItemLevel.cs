@@ -12,40 +12,40 @@ public class ItemLevel : MonoBehaviour
     public void SetLevel(int level, int start)
     {
         LevelGame = level + 1;
-        base.name = "Level" + LevelGame;
+        name = "Level" + LevelGame;
         // Re-enable every child first, because a 0-star setting hides the stars and the item may
         // be reused.
-        base.transform.GetChild(0).gameObject.SetActive(true);
-        base.transform.GetChild(1).gameObject.SetActive(true);
-        base.transform.GetChild(2).gameObject.SetActive(true);
-        base.transform.GetChild(3).gameObject.SetActive(true);
+        transform.GetChild(0).gameObject.SetActive(true);
+        transform.GetChild(1).gameObject.SetActive(true);
+        transform.GetChild(2).gameObject.SetActive(true);
+        transform.GetChild(3).gameObject.SetActive(true);
         GetComponent<Image>().sprite = LevelControl.levelControl.LevelOn;
         _star = start;
         // Values outside 0 to 3 leave the stars visible with their previous sprites.
         switch (start)
         {
             case 0:
-                base.transform.GetChild(1).gameObject.SetActive(false);
-                base.transform.GetChild(2).gameObject.SetActive(false);
-                base.transform.GetChild(3).gameObject.SetActive(false);
+                transform.GetChild(1).gameObject.SetActive(false);
+                transform.GetChild(2).gameObject.SetActive(false);
+                transform.GetChild(3).gameObject.SetActive(false);
                 break;
             case 1:
-                base.transform.GetChild(1).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
-                base.transform.GetChild(2).GetComponent<Image>().sprite = LevelControl.levelControl.StarOff;
-                base.transform.GetChild(3).GetComponent<Image>().sprite = LevelControl.levelControl.StarOff;
+                transform.GetChild(1).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
+                transform.GetChild(2).GetComponent<Image>().sprite = LevelControl.levelControl.StarOff;
+                transform.GetChild(3).GetComponent<Image>().sprite = LevelControl.levelControl.StarOff;
                 break;
             case 2:
-                base.transform.GetChild(1).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
-                base.transform.GetChild(2).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
-                base.transform.GetChild(3).GetComponent<Image>().sprite = LevelControl.levelControl.StarOff;
+                transform.GetChild(1).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
+                transform.GetChild(2).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
+                transform.GetChild(3).GetComponent<Image>().sprite = LevelControl.levelControl.StarOff;
                 break;
             case 3:
-                base.transform.GetChild(1).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
-                base.transform.GetChild(2).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
-                base.transform.GetChild(3).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
+                transform.GetChild(1).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
+                transform.GetChild(2).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
+                transform.GetChild(3).GetComponent<Image>().sprite = LevelControl.levelControl.StarOn;
                 break;
         }
-        base.transform.GetChild(0).gameObject.GetComponent<Text>().text = LevelGame.ToString();
+        transform.GetChild(0).gameObject.GetComponent<Text>().text = LevelGame.ToString();
         // Each call adds another listener, so repeated calls fire OnClickLevel several times.
         GetComponent<Button>().onClick.AddListener(OnClickLevel);
     }

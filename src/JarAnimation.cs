@@ -7,6 +7,6 @@ public class JarAnimation : MonoBehaviour
     /// </summary>
     public void Hide()
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

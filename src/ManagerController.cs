@@ -175,7 +175,7 @@ public class ManagerController : MonoBehaviour
                     // The ratio is score over seven times ScoreLevel. For example, ScoreLevel 500
                     // gives 3500, and a score of 2000 gives about 0.57, which is 1 star. Below 0.35
                     // keeps that 1 star; 3 stars only from 0.85 up.
-                    float d = ((float) ScoreGame / (float) (ScoreLevel*7));
+                    float d = (float) ScoreGame / (ScoreLevel*7);
                     if (d > 0.35f && d <0.75f)
                     {
                         startLevel = 1;
@@ -204,7 +204,7 @@ public class ManagerController : MonoBehaviour
                 if (NumberCountFire<1) ShowWin();
             }
         }
-        var star = (float) ScoreGame / (float) (ScoreLevel * 7);
+        var star = (float) ScoreGame / (ScoreLevel * 7);
 
         DieuHuong.Ins.SetStar(star);
         // FallDown moves May every frame, so the grid origin is recomputed from it. Anything
@@ -594,7 +594,7 @@ public class ManagerController : MonoBehaviour
         {
             pos.x = i * BallWidth;
             pos.y = -ball.ROW * BallHeight;
-            GameObject obj = Instantiate(ThunderLine, pos + InitPos, Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(ThunderLine, pos + InitPos, Quaternion.identity);
             Destroy(obj, .7f);
         }
     }

@@ -126,7 +126,7 @@ public class ManagerTopBar : MonoBehaviour
 		for (int i = 0; i < n; i++) {
 			// Every direct child needs an Image. From() starts each one transparent and fades it
 			// to its set colour over 0.5s.
-			GameOver.transform.GetChild (i).GetComponent<Image> ().GetComponent<Image> ().DOColor (
+			GameOver.transform.GetChild (i).GetComponent<Image> ().DOColor (
 				new Color (255, 255, 255, 0f), 0.5f).From ();
 		}
 		MoveGameObject (GameOver);
@@ -144,7 +144,7 @@ public class ManagerTopBar : MonoBehaviour
 			imgBalck.SetActive (true);
 			int n = PauseGame.transform.childCount;
 			for (int i = 0; i < n; i++) {
-				PauseGame.transform.GetChild (i).GetComponent<Image> ().GetComponent<Image> ().DOColor (
+				PauseGame.transform.GetChild (i).GetComponent<Image> ().DOColor (
 					new Color (255, 255, 255, 0f), 0.5f).From ();
 			}
 			MoveGameObject (PauseGame);
