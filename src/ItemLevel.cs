@@ -9,7 +9,7 @@ public class ItemLevel : MonoBehaviour
     /// <summary>
     /// level is zero-based; the button shows level + 1. Children: 0 is the label, 1 to 3 are stars.
     /// </summary>
-    public void SetLevel(int level, int start)
+    public void SetLevel(int level, int star)
     {
         LevelGame = level + 1;
         name = "Level" + LevelGame;
@@ -20,9 +20,9 @@ public class ItemLevel : MonoBehaviour
         transform.GetChild(2).gameObject.SetActive(true);
         transform.GetChild(3).gameObject.SetActive(true);
         GetComponent<Image>().sprite = LevelControl.levelControl.LevelOn;
-        _star = start;
+        _star = star;
         // Values outside 0 to 3 leave the stars visible with their previous sprites.
-        switch (start)
+        switch (star)
         {
             case 0:
                 transform.GetChild(1).gameObject.SetActive(false);

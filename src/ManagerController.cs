@@ -77,7 +77,7 @@ public class ManagerController : MonoBehaviour
     int _rowDown;
     int numBalleat;
     Vector3 InitPos2;
-    int startLevel;
+    int starLevel;
     private bool canShoot = true;
     private void Awake()
     {
@@ -171,29 +171,29 @@ public class ManagerController : MonoBehaviour
                 if (ScoreGame>ScoreLevel)
                 {
                     
-                        startLevel = 1;
+                        starLevel = 1;
                     // The ratio is score over seven times ScoreLevel. For example, ScoreLevel 500
                     // gives 3500, and a score of 2000 gives about 0.57, which is 1 star. Below 0.35
                     // keeps that 1 star; 3 stars only from 0.85 up.
                     float d = (float) ScoreGame / (ScoreLevel*7);
                     if (d > 0.35f && d <0.75f)
                     {
-                        startLevel = 1;
+                        starLevel = 1;
                     }
                     else if(d >= 0.75f && d <0.85f)
                     {
-                        startLevel = 2;
+                        starLevel = 2;
                     }else if (d >= 0.85f)
                     {
                    
-                        startLevel = 3;
+                        starLevel = 3;
                     }
                 }
                 List<int> listStar= LevelControl.GetStar();
                 // A stored star count is only ever raised, never lowered, by replaying a level.
-                if (listStar[GameLevel-1]<startLevel)
+                if (listStar[GameLevel-1]<starLevel)
                 {
-                    listStar[GameLevel-1]= startLevel;
+                    listStar[GameLevel-1]= starLevel;
                 }
                 // This touches the entry after the current level, so the star list must hold at
                 // least GameLevel + 1 items.
@@ -648,7 +648,7 @@ public class ManagerController : MonoBehaviour
         {
             IsMoveDown = false;
             _isPlaying = false;
-            startLevel = 0;
+            starLevel = 0;
             if (ScoreGame > HightScore)
             {
                 HightScore = ScoreGame;
@@ -692,7 +692,7 @@ public class ManagerController : MonoBehaviour
 
         if (ManagerSound.Ins != null)
             ManagerSound.Ins.PlaySoundWin();
-        ManagerTopBar.Ins.ShowWin(startLevel);
+        ManagerTopBar.Ins.ShowWin(starLevel);
         isWin=false;
         
 
