@@ -44,7 +44,7 @@ public class BallScript : MonoBehaviour
             {
                 ManagerController.Instance.Balls[ball.ROW, ball.COLL] = null;
                 ball.gameObject.Recycle();
-                ManagerController.Instance.CheckBall4();
+                ManagerController.Instance.DropLooseBalls();
             }
         }
     }

@@ -404,7 +404,7 @@ public class ManagerController : MonoBehaviour
         }
     }
 
-    public void CheckBall4()
+    public void DropLooseBalls()
     {
         CheckBallNoDown();
         for (int i = StartRow; i < NumRow; i++)
