@@ -76,7 +76,7 @@ public class ManagerController : MonoBehaviour
     List<BallScript> _ballsNoDown = new List<BallScript>();
     int _rowDown;
     int numBalleat;
-    Vector3 InitPos2;
+    Vector3 _firePos;
     int starLevel;
     private bool canShoot = true;
     private void Awake()
@@ -149,11 +149,11 @@ public class ManagerController : MonoBehaviour
         GetAllValueBall(NumTypeBall);
         Read(GameLevel);
 
-        // InitPos2 is the firing slot. Every newly loaded ball tweens to this point.
-        InitPos2.x = DirectObj2.position.x - 0.001f;
-        InitPos2.y = DirectObj2.position.y;
-        InitPos2.z = 0;
-        _firstBall = GetBall(InitPos2);
+        // _firePos is the firing slot. Every newly loaded ball tweens to this point.
+        _firePos.x = DirectObj2.position.x - 0.001f;
+        _firePos.y = DirectObj2.position.y;
+        _firePos.z = 0;
+        _firstBall = GetBall(_firePos);
         _firstBall.SetId(GetTypeBall(), 0, 0);
         _secondBall = GetBall(SecondBallPos.position);
         _secondBall.SetId(GetTypeBall(), 0, 0);
@@ -260,7 +260,7 @@ public class ManagerController : MonoBehaviour
                     // canShoot stays false until that 0.5 s tween completes, which blocks a second
                     // shot before the ball arrives.
                     _firstBall = _secondBall;
-                    _firstBall.transform.DOMove(InitPos2,.5f).OnComplete(()=>
+                    _firstBall.transform.DOMove(_firePos,.5f).OnComplete(()=>
                     {
                         canShoot = true;
                     });
@@ -670,7 +670,7 @@ public class ManagerController : MonoBehaviour
         // last aim. It never joins the grid.
         for (int i = 0; i < NumberCountFire; i++)
         {
-            BallScript ball = GetBall(InitPos2);
+            BallScript ball = GetBall(_firePos);
              _moveDirect.x = Mathf.Cos((_directAngle.z + 90) * Mathf.Deg2Rad);
             _moveDirect.y = Mathf.Sin((_directAngle.z + 90) * Mathf.Deg2Rad);
             _moveDirect *= 12;
