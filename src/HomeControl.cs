@@ -40,7 +40,7 @@ public class HomeControl : MonoBehaviour
         BtnPlay.onClick.AddListener(BtnPlayOnClick);
         BtnSound2.onClick.AddListener(BtnSoundOnClick);
         BtnMusic.onClick.AddListener(BtnMusicOnclick);
-        BtnShare.onClick.AddListener(MoreGameOnclick2);
+        BtnShare.onClick.AddListener(BtnShareOnClick);
         BtnExit.onClick.AddListener(BtnExitOnClick);
         BtnPlay.transform.DOMove(new Vector3(-8f, 6f, 0f), 1f).From();
         BtnExit.transform.DOMove(new Vector3(8f, 0f), 1f).From();
@@ -71,7 +71,7 @@ public class HomeControl : MonoBehaviour
         }
     }
 
-    public void MoreGameOnclick2()
+    public void BtnShareOnClick()
     {
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.puzzlegame");
     }

@@ -40,8 +40,8 @@ public class ManagerSound : MonoBehaviour {
 	public void PlaySoundWin(){
 		SoundWin.Play ();
 	}
-	public void HideBgSound(bool _hide){
+	public void HideBgSound(bool _enabled){
 		// True enables the background AudioSource and false silences it.
-		GetComponent<AudioSource> ().enabled = _hide;
+		GetComponent<AudioSource> ().enabled = _enabled;
 	}
 }
